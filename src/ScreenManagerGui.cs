@@ -1,0 +1,24 @@
+using System;
+using Boo.Lang;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+[Serializable]
+public partial class ScreenManagerGui : MonoBehaviour
+{
+	public ScreenManagerGui()
+	{
+	}
+	/// <summary>
+	/// Passes the matrix to ChangeGuiMatrix on any component of this object; if none has one,
+	/// nothing happens.
+	/// </summary>
+	public virtual new void ChangeMatrix(Matrix4x4 theGuiMatrix)
+	{
+		SendMessage("ChangeGuiMatrix", theGuiMatrix, SendMessageOptions.DontRequireReceiver);
+	}
+
+	public virtual new void Main()
+	{
+	}
+}
