@@ -130,7 +130,7 @@ public class TargetAction : MonoBehaviour
                 // Scores only while waiting at the top, not while rising or sinking. Farther
                 // boards and more central hits score more. For example, z 1.5 and distance 0.05
                 // gives 2 * 0.2 * 10000 = 4000.
-                itsGameController.SendMessage("TargetHit", (object)((itsPhase == 1) ? Mathf.Floor((itsTransform.position.z + 0.5f) * (0.25f - num) * 10000f) : 0));
+                itsGameController.SendMessage("TargetHit", (object)(int)((itsPhase == 1) ? Mathf.Floor((itsTransform.position.z + 0.5f) * (0.25f - num) * 10000f) : 0));
                 UnityEngine.Object.Destroy(gameObject);
             }
         }
