@@ -52,6 +52,17 @@ static class Play
 
     public static GameObject Board() => Named("GameTarget(Clone)").Single();
 
+    /// <summary>Whether the high-score row with the text shows in some of the next frames and not in others.</summary>
+    public static bool Blinks(string text)
+    {
+        var shown = Enumerable.Range(0, 20).Select(_ =>
+        {
+            Run("wait 0.02");
+            return GUI.records.Any(r => r.text == text && r.rect.x == 650);
+        }).ToList();
+        return shown.Contains(true) && shown.Contains(false);
+    }
+
     /// <summary>Runs frames until the condition holds, for at most the seconds given.</summary>
     public static void Until(Func<bool> condition, float seconds)
     {

@@ -22,13 +22,7 @@ public class RuleTests
         score.TargetHit(85);
         score.GameEnd();
         Assert.Equal(new float[] { 100, 999, 85, 80, 70 }, Enumerable.Range(0, 5).Select(i => PlayerPrefs.GetFloat("HighScore" + i)));
-        var shown = Enumerable.Range(0, 20).Select(_ =>
-        {
-            Run("wait 0.02");
-            return GUI.records.Any(r => r.text == "85" && r.rect.x == 650);
-        }).ToList();
-        Assert.Contains(true, shown);
-        Assert.Contains(false, shown);
+        Assert.True(Blinks("85"));
 
         // A tie keeps the old record above the new one.
         PlayerPrefs.SetFloat("HighScore3", 999);
