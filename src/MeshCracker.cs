@@ -44,7 +44,7 @@ public class MeshCracker : MonoBehaviour
                 int index = triangles[i * 3 + j];
                 corners[j] = vertices[index] + (vertices[index] - centre).normalized * itsInflate;
                 corners[j + 3] = corners[j] - normal * itsThickness;
-                cornerUvs[j] = cornerUvs[j + 3] = (index < uvs.Length) ? uvs[index] : Vector2.zero;
+                cornerUvs[j] = cornerUvs[j + 3] = uvs[index];
             }
             Mesh fragmentMesh = new Mesh();
             fragmentMesh.vertices = corners;

@@ -207,10 +207,10 @@ namespace UnityEngine
 
     public enum Space { World, Self }
     public enum ForceMode { Force, Impulse, VelocityChange }
-    public enum CollisionDetectionMode { Discrete, Continuous, ContinuousDynamic }
+    public enum CollisionDetectionMode { Discrete, ContinuousDynamic }
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
     public enum RuntimePlatform { OSXPlayer, WindowsPlayer, LinuxPlayer, OSXEditor, WindowsEditor, LinuxEditor }
-    public enum TextureFormat { RGBA32, DXT5 }
+    public enum TextureFormat { DXT5 }
     public enum FilterMode { Point, Bilinear }
     public enum TextureWrapMode { Repeat, Clamp }
 }
