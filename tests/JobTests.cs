@@ -261,14 +261,10 @@ public class JobTests
     {
         Start();
         Run("wait 0.1");
-        var template = Get<LauncherAction>("Launcher").itsGameBalls[0];
         GameObject Drop(float x, float y, float z, float speed, string name = null)
         {
-            var ball = Object.Instantiate(template, new Vector3(x, y, z), Quaternion.identity);
+            var ball = Ball(new Vector3(x, y, z), new Vector3(0, 0, speed), true);
             ball.name = name ?? ball.name;
-            ball.GetComponent<Rigidbody>().isKinematic = false;
-            ball.GetComponent<Rigidbody>().useGravity = true;
-            ball.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, speed);
             return ball;
         }
         Drop(0, 0.5f, 0, 0);

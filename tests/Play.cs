@@ -73,13 +73,21 @@ static class Play
         }
     }
 
+    /// <summary>A free ball from the launcher's first template, moving at the velocity given.</summary>
+    public static GameObject Ball(Vector3 position, Vector3 velocity, bool gravity)
+    {
+        var ball = UnityEngine.Object.Instantiate(Get<LauncherAction>("Launcher").itsGameBalls[0], position, Quaternion.identity);
+        var body = ball.GetComponent<Rigidbody>();
+        body.isKinematic = false;
+        body.useGravity = gravity;
+        body.velocity = velocity;
+        return ball;
+    }
+
     /// <summary>A ball that moves straight into the board, offset along its face, from 0.1 in front.</summary>
     public static void Shoot(GameObject board, float offset)
     {
-        var template = Get<LauncherAction>("Launcher").itsGameBalls[0];
-        var ball = UnityEngine.Object.Instantiate(template, board.transform.TransformPoint(new Vector3(offset, 0, -0.1f)), Quaternion.identity);
-        ball.GetComponent<Rigidbody>().isKinematic = false;
-        ball.GetComponent<Rigidbody>().velocity = board.transform.TransformDirection(Vector3.forward) * 10;
+        Ball(board.transform.TransformPoint(new Vector3(offset, 0, -0.1f)), board.transform.TransformDirection(Vector3.forward) * 10, false);
         Run("wait 0.02");
     }
 }
