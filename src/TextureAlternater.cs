@@ -16,7 +16,7 @@ public class TextureAlternater : MonoBehaviour
         Texture2D texture2D = null;
         if (!itsHost)
         {
-            itsHost = (TextureAltMaster)GameObject.Find("MasterControll").GetComponent(typeof(TextureAltMaster));
+            itsHost = (TextureAltMaster)GameObject.Find("MasterControll")?.GetComponent(typeof(TextureAltMaster));
         }
         if (itsHost)
         {
