@@ -58,7 +58,7 @@ public partial class PlaneToOctagon : MonoBehaviour
 		}
 	}
 
-	public virtual new void Main()
+	public virtual void Main()
 	{
 	}
 }

@@ -112,7 +112,7 @@ public partial class PlaneToSquare : MonoBehaviour
 		itsMesh.uv = uvs;
 	}
 
-	public virtual new void Main()
+	public virtual void Main()
 	{
 	}
 }

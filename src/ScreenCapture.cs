@@ -31,7 +31,7 @@ public partial class ScreenCapture : MonoBehaviour
 		}
 		itsInstance = this;
 	}
-	public virtual new void LateUpdate()
+	public virtual void LateUpdate()
 	{
 		//itsCaptureCountが1以上ならキャプチャを行う
 		if (((UnityEngine.Object)itsInstance == (UnityEngine.Object)this) && 0 < itsCaptureCount)
@@ -56,7 +56,7 @@ public partial class ScreenCapture : MonoBehaviour
 		itsCaptureCount = Mathf.Max(theFrames, itsCaptureCount);
 	}
 
-	public virtual new void Main()
+	public virtual void Main()
 	{
 	}
 }

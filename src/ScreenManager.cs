@@ -162,7 +162,7 @@ public partial class ScreenManager : MonoBehaviour
 		return Matrix4x4.TRS(position, rotation, scale);
 	}
 
-	public virtual new void Main()
+	public virtual void Main()
 	{
 	}
 }

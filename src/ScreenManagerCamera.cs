@@ -25,7 +25,7 @@ public partial class ScreenManagerCamera : MonoBehaviour
 		itsAspectScale = ScreenManager.GetAspectScale();
 		ChangeAspect(itsAspectScale);
 	}
-	public virtual new void ChangeRect(Rect theValue)
+	public virtual void ChangeRect(Rect theValue)
 	{
 		itsBaseRect = theValue;
 		ChangeAspect(itsAspectScale);
@@ -34,7 +34,7 @@ public partial class ScreenManagerCamera : MonoBehaviour
 	/// A scale above 1 gives a pillarbox of width 1/scale, centred; a scale below 1 gives a
 	/// letterbox of height equal to the scale.
 	/// </summary>
-	public virtual new void ChangeAspect(float theScale)
+	public virtual void ChangeAspect(float theScale)
 	{
 		itsAspectScale = theScale;
 		if (itsAspectScale == 1)
@@ -72,7 +72,7 @@ public partial class ScreenManagerCamera : MonoBehaviour
 		itsCamera.rect = itsCameraRect;
 	}
 
-	public virtual new void Main()
+	public virtual void Main()
 	{
 	}
 }

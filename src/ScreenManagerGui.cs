@@ -13,12 +13,12 @@ public partial class ScreenManagerGui : MonoBehaviour
 	/// Passes the matrix to ChangeGuiMatrix on any component of this object; if none has one,
 	/// nothing happens.
 	/// </summary>
-	public virtual new void ChangeMatrix(Matrix4x4 theGuiMatrix)
+	public virtual void ChangeMatrix(Matrix4x4 theGuiMatrix)
 	{
 		SendMessage("ChangeGuiMatrix", theGuiMatrix, SendMessageOptions.DontRequireReceiver);
 	}
 
-	public virtual new void Main()
+	public virtual void Main()
 	{
 	}
 }

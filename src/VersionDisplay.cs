@@ -28,12 +28,12 @@ public partial class VersionDisplay : MonoBehaviour
 		GUI.matrix = itsGuiMatrix;
 		GUI.Label(itsVersionRect, itsVersionString, itsVersionStyle);
 	}
-	public virtual new void ChangeGuiMatrix(Matrix4x4 theGuiMatrix)
+	public virtual void ChangeGuiMatrix(Matrix4x4 theGuiMatrix)
 	{
 		itsGuiMatrix = theGuiMatrix;
 	}
 
-	public virtual new void Main()
+	public virtual void Main()
 	{
 	}
 }

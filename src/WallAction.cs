@@ -37,7 +37,7 @@ public partial class WallAction : MonoBehaviour
 		}
 	}
 
-	public virtual new void Main()
+	public virtual void Main()
 	{
 	}
 }
