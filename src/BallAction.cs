@@ -1,9 +1,7 @@
 using System;
-using Boo.Lang;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class BallAction : MonoBehaviour
@@ -27,19 +25,13 @@ public class BallAction : MonoBehaviour
 	
 	public virtual void FixedUpdate()
 	{
-		RaycastHit[] hits = null;
-		RaycastHit hit;
-		hit = default(RaycastHit);
 		// Sweeps ahead one physics step plus a 10% margin, so a fast ball reports a target hit
 		// before it can pass through the target within a single step.
-		hits = itsRigidbody.SweepTestAll(itsRigidbody.velocity.normalized, itsRigidbody.velocity.magnitude * Time.deltaTime * 1.1f);
-		IEnumerator enumerator;
+		RaycastHit[] hits = itsRigidbody.SweepTestAll(itsRigidbody.velocity.normalized, itsRigidbody.velocity.magnitude * Time.deltaTime * 1.1f);
 		if (hits != null)
 		{
-			enumerator = hits.GetEnumerator();
-			while (enumerator.MoveNext())
+			foreach (RaycastHit hit in hits)
 			{
-				hit = (RaycastHit)enumerator.Current;
 				if (hit.transform.tag == "GameTarget")
 				{
 					hit.transform.GetComponent<TargetAction>().BallHit(hit.point, itsRigidbody.velocity, gameObject);

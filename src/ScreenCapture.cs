@@ -1,10 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Boo.Lang;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 [Serializable]
 public partial class ScreenCapture : MonoBehaviour
@@ -27,7 +24,7 @@ public partial class ScreenCapture : MonoBehaviour
 		//デスクトップに保存
 		if (itsCapturePath == string.Empty)
 		{
-			itsCapturePath = RuntimeServices.op_Addition(Environment.GetFolderPath(Environment.SpecialFolder.Desktop), "/ScreenShot");
+			itsCapturePath = Environment.GetFolderPath(Environment.SpecialFolder.Desktop) + "/ScreenShot";
 		}
 		itsInstance = this;
 	}
@@ -46,7 +43,7 @@ public partial class ScreenCapture : MonoBehaviour
 		yield return new WaitForEndOfFrame();
 		// Files are named with the frame number after "ScreenShot", for example ScreenShot1234.png
 		// on the desktop.
-		UnityEngine.ScreenCapture.CaptureScreenshot(RuntimeServices.op_Addition(RuntimeServices.op_Addition(itsCapturePath, UnityEngine.Time.frameCount.ToString()), ".png"));
+		UnityEngine.ScreenCapture.CaptureScreenshot(itsCapturePath + UnityEngine.Time.frameCount.ToString() + ".png");
 	}
 	/// <summary>
 	/// A new request never shortens a capture already pending: it keeps the larger frame count.

@@ -1,9 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Boo.Lang;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 [Serializable]
 public partial class ScreenManager : MonoBehaviour

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 /// <summary>
@@ -91,7 +90,6 @@ public class TargetAction : MonoBehaviour
     public bool BallHit(Vector3 thePoint, Vector3 theVelocity, GameObject theBall)
     {
         GameObject[] array = null;
-        GameObject fragment = null;
         Rigidbody rigidbody = null;
         MeshCollider meshCollider = null;
         float num = 0f;
@@ -105,15 +103,8 @@ public class TargetAction : MonoBehaviour
             if (0.5f < theVelocity.z)
             {
                 array = ((MeshCracker)GetComponent(typeof(MeshCracker))).CrackMesh();
-                IEnumerator enumerator = array.GetEnumerator();
-                while (enumerator.MoveNext())
+                foreach (GameObject fragment in array)
                 {
-                    object current = enumerator.Current;
-                    if (!(current is GameObject))
-                    {
-                        current = RuntimeServices.Coerce(current, typeof(GameObject));
-                    }
-                    fragment = (GameObject)current;
                     rigidbody = (Rigidbody)fragment.AddComponent(typeof(Rigidbody));
                     meshCollider = (MeshCollider)fragment.AddComponent(typeof(MeshCollider));
                     // Unity requires a convex MeshCollider on a non-kinematic Rigidbody.

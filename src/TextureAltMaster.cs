@@ -29,7 +29,6 @@ public class TextureAltMaster : MonoBehaviour
         string[] array2 = null;
         string[] array3 = null;
         int num = 0;
-        string text4 = null;
         string text5 = null;
         int num2 = 0;
         byte[] data = null;
@@ -94,15 +93,8 @@ public class TextureAltMaster : MonoBehaviour
             num = 0;
             if (array != null)
             {
-                IEnumerator enumerator = array.GetEnumerator();
-                while (enumerator.MoveNext())
+                foreach (string text4 in array)
                 {
-                    object current = enumerator.Current;
-                    if (!(current is string))
-                    {
-                        current = Boo.Lang.Runtime.RuntimeServices.Coerce(current, typeof(string));
-                    }
-                    text4 = (string)current;
                     text5 = System.IO.Path.GetExtension(text4);
                     // Extension match is case-sensitive, so ".PNG" or ".JPG" files are skipped.
                     if (text5 == ".png" || text5 == ".jpg" || text5 == ".jpeg")
@@ -114,15 +106,8 @@ public class TextureAltMaster : MonoBehaviour
             }
             if (array2 != null)
             {
-                IEnumerator enumerator2 = array2.GetEnumerator();
-                while (enumerator2.MoveNext())
+                foreach (string text4 in array2)
                 {
-                    object current2 = enumerator2.Current;
-                    if (!(current2 is string))
-                    {
-                        current2 = Boo.Lang.Runtime.RuntimeServices.Coerce(current2, typeof(string));
-                    }
-                    text4 = (string)current2;
                     text5 = System.IO.Path.GetExtension(text4);
                     if (text5 == ".png" || text5 == ".jpg" || text5 == ".jpeg")
                     {
@@ -137,15 +122,8 @@ public class TextureAltMaster : MonoBehaviour
                 itsTextures = new Texture2D[num + 1];
                 itsFilenames = new string[num];
                 num2 = 0;
-                IEnumerator enumerator3 = array3.GetEnumerator();
-                while (enumerator3.MoveNext())
+                foreach (string text4 in array3)
                 {
-                    object current3 = enumerator3.Current;
-                    if (!(current3 is string))
-                    {
-                        current3 = Boo.Lang.Runtime.RuntimeServices.Coerce(current3, typeof(string));
-                    }
-                    text4 = (string)current3;
                     flag = true;
                     try
                     {

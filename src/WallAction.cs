@@ -1,7 +1,5 @@
 using System;
-using Boo.Lang;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 [Serializable]
 public partial class WallAction : MonoBehaviour
