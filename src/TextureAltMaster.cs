@@ -22,26 +22,26 @@ public class TextureAltMaster : MonoBehaviour
 
     public void Start()
     {
-        string @string = null;
-        string text2 = null;
-        string text3 = null;
-        string[] array = null;
-        string[] array2 = null;
-        string[] array3 = null;
-        int num = 0;
-        string text5 = null;
-        int num2 = 0;
+        string savedFilename = null;
+        string supplementFolder = null;
+        string pictureFolder = null;
+        string[] supplementFiles = null;
+        string[] pictureFiles = null;
+        string[] imageFiles = null;
+        int fileCount = 0;
+        string extension = null;
+        int loadedCount = 0;
         byte[] data = null;
-        bool flag = false;
+        bool isReadable = false;
         itsTargetAltKey = 0;
         // The saved choice is stored by file name, not by index, so it survives files being added
         // or removed. An empty name means the default.
-        @string = PlayerPrefs.GetString("TargetFilename", string.Empty);
+        savedFilename = PlayerPrefs.GetString("TargetFilename", string.Empty);
         itsTextureIndex = 0;
-        num = 0;
+        fileCount = 0;
         if (UnityEngine.Application.isEditor)
         {
-            text2 = System.IO.Path.Combine(Path.GetDirectoryName(UnityEngine.Application.dataPath), "Supplement");
+            supplementFolder = System.IO.Path.Combine(Path.GetDirectoryName(UnityEngine.Application.dataPath), "Supplement");
         }
         else
         {
@@ -50,145 +50,144 @@ public class TextureAltMaster : MonoBehaviour
                 case RuntimePlatform.OSXPlayer:
                     // In a macOS player the data folder is inside the app bundle, so the folder
                     // sits one level higher than on Windows.
-                    text2 = System.IO.Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(UnityEngine.Application.dataPath)), "Supplement");
+                    supplementFolder = System.IO.Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(UnityEngine.Application.dataPath)), "Supplement");
                     break;
                 case RuntimePlatform.WindowsPlayer:
-                    text2 = System.IO.Path.Combine(Path.GetDirectoryName(UnityEngine.Application.dataPath), "Supplement");
+                    supplementFolder = System.IO.Path.Combine(Path.GetDirectoryName(UnityEngine.Application.dataPath), "Supplement");
                     break;
                 default:
-                    text2 = null;
+                    supplementFolder = null;
                     break;
             }
         }
-        if (!string.IsNullOrEmpty(text2))
+        if (!string.IsNullOrEmpty(supplementFolder))
         {
-            if (Directory.Exists(text2))
+            if (Directory.Exists(supplementFolder))
             {
-                array = Directory.GetFiles(text2);
-                num = array.Length;
+                supplementFiles = Directory.GetFiles(supplementFolder);
+                fileCount = supplementFiles.Length;
             }
             else
             {
-                text2 = null;
+                supplementFolder = null;
             }
         }
         // Images in the user's Pictures subfolder are counted together with the Supplement folder.
-        text3 = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyPictures), "看板飛ばし");
-        if (!string.IsNullOrEmpty(text3))
+        pictureFolder = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyPictures), "看板飛ばし");
+        if (!string.IsNullOrEmpty(pictureFolder))
         {
-            if (Directory.Exists(text3))
+            if (Directory.Exists(pictureFolder))
             {
-                array2 = Directory.GetFiles(text3);
-                num += array2.Length;
+                pictureFiles = Directory.GetFiles(pictureFolder);
+                fileCount += pictureFiles.Length;
             }
             else
             {
-                text3 = null;
+                pictureFolder = null;
             }
         }
-        if (0 < num)
+        if (0 < fileCount)
         {
             // Sized for every file. Entries filtered out by extension leave null slots at the end.
-            array3 = new string[num];
-            num = 0;
-            if (array != null)
+            imageFiles = new string[fileCount];
+            fileCount = 0;
+            if (supplementFiles != null)
             {
-                foreach (string text4 in array)
+                foreach (string filePath in supplementFiles)
                 {
-                    text5 = System.IO.Path.GetExtension(text4);
+                    extension = System.IO.Path.GetExtension(filePath);
                     // Extension match is case-sensitive, so ".PNG" or ".JPG" files are skipped.
-                    if (text5 == ".png" || text5 == ".jpg" || text5 == ".jpeg")
+                    if (extension == ".png" || extension == ".jpg" || extension == ".jpeg")
                     {
-                        array3[num] = text4;
-                        num++;
+                        imageFiles[fileCount] = filePath;
+                        fileCount++;
                     }
                 }
             }
-            if (array2 != null)
+            if (pictureFiles != null)
             {
-                foreach (string text4 in array2)
+                foreach (string filePath in pictureFiles)
                 {
-                    text5 = System.IO.Path.GetExtension(text4);
-                    if (text5 == ".png" || text5 == ".jpg" || text5 == ".jpeg")
+                    extension = System.IO.Path.GetExtension(filePath);
+                    if (extension == ".png" || extension == ".jpg" || extension == ".jpeg")
                     {
-                        array3[num] = text4;
-                        num++;
+                        imageFiles[fileCount] = filePath;
+                        fileCount++;
                     }
                 }
             }
-            if (0 < num)
+            if (0 < fileCount)
             {
                 // One extra slot, for the default texture at index 0.
-                itsTextures = new Texture2D[num + 1];
-                itsFilenames = new string[num];
-                num2 = 0;
-                foreach (string text4 in array3)
+                itsTextures = new Texture2D[fileCount + 1];
+                itsFilenames = new string[fileCount];
+                loadedCount = 0;
+                foreach (string filePath in imageFiles)
                 {
-                    flag = true;
+                    isReadable = true;
                     try
                     {
                         // Unreadable files are skipped here. So are the null trailing slots,
                         // because ReadAllBytes throws on them. itsTextureBorder therefore counts
                         // only loaded files.
-                        data = System.IO.File.ReadAllBytes(text4);
+                        data = System.IO.File.ReadAllBytes(filePath);
                     }
                     catch (Exception)
                     {
-                        flag = false;
+                        isReadable = false;
                     }
-                    if (flag)
+                    if (isReadable)
                     {
-                        itsFilenames[num2] = System.IO.Path.GetFileName(text4);
-                        if (itsFilenames[num2] == @string)
+                        itsFilenames[loadedCount] = System.IO.Path.GetFileName(filePath);
+                        if (itsFilenames[loadedCount] == savedFilename)
                         {
                             // If the same name exists in both folders, the later one wins.
-                            itsTextureIndex = num2 + 1;
+                            itsTextureIndex = loadedCount + 1;
                         }
-                        num2++;
+                        loadedCount++;
                         // LoadImage replaces the placeholder size and format with the image's own.
-                        itsTextures[num2] = new Texture2D(16, 16, TextureFormat.DXT5, false);
-                        itsTextures[num2].LoadImage(data);
-                        itsTextures[num2].filterMode = FilterMode.Bilinear;
-                        itsTextures[num2].wrapMode = TextureWrapMode.Clamp;
+                        itsTextures[loadedCount] = new Texture2D(16, 16, TextureFormat.DXT5, false);
+                        itsTextures[loadedCount].LoadImage(data);
+                        itsTextures[loadedCount].filterMode = FilterMode.Bilinear;
+                        itsTextures[loadedCount].wrapMode = TextureWrapMode.Clamp;
                     }
                 }
             }
             else
             {
                 itsTextures = new Texture2D[1];
-                num2 = 0;
+                loadedCount = 0;
             }
         }
         else
         {
             itsTextures = new Texture2D[1];
-            num2 = 0;
+            loadedCount = 0;
         }
         itsTextures[0] = itsDefaultTexture;
-        itsTextureBorder = num2;
+        itsTextureBorder = loadedCount;
     }
 
     public void Update()
     {
-        float num = 0f;
+        float axis = 0f;
         // Switching is inactive when no image was loaded.
         if (0 < itsTextureBorder)
         {
-            num = ((!Input.GetButton("Void")) ? Input.GetAxis("SwitchTarget") : 0f);
-            int num2 = itsTargetAltKey;
+            axis = ((!Input.GetButton("Void")) ? Input.GetAxis("SwitchTarget") : 0f);
             // Same latch as ball colour switching: the axis must return near zero before the next
             // step.
-            if (num2 == 1)
+            if (itsTargetAltKey == 1)
             {
-                if (num >= 0.1f)
+                if (axis >= 0.1f)
                 {
                     return;
                 }
                 itsTargetAltKey = 0;
             }
-            else if (num2 == -1)
+            else if (itsTargetAltKey == -1)
             {
-                if (-0.1f >= num)
+                if (-0.1f >= axis)
                 {
                     return;
                 }
@@ -196,11 +195,11 @@ public class TextureAltMaster : MonoBehaviour
             }
             else
             {
-                if (0.9f >= Mathf.Abs(num))
+                if (0.9f >= Mathf.Abs(axis))
                 {
                     return;
                 }
-                if (0f < num)
+                if (0f < axis)
                 {
                     // Wraps over slots 0 to itsTextureBorder, so the default is part of the cycle.
                     itsTextureIndex = ((itsTextureIndex < itsTextureBorder) ? (itsTextureIndex + 1) : 0);
