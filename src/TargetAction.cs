@@ -27,25 +27,22 @@ public class TargetAction : MonoBehaviour
 
     public void Start()
     {
-        Vector3 a = default(Vector3);
         if (!itsGameController)
         {
             itsGameController = GameObject.Find("MasterControll");
         }
-        a = itsTransform.position - Camera.main.transform.position;
+        Vector3 toBoard = itsTransform.position - Camera.main.transform.position;
         // Yaws the board to face the camera. Atan of x/z, converted to degrees.
-        float y = Mathf.Atan(a.x / a.z) * 57.29578f;
+        float yaw = Mathf.Atan(toBoard.x / toBoard.z) * Mathf.Rad2Deg;
         Vector3 eulerAngles = itsTransform.eulerAngles;
-        eulerAngles.y = y;
+        eulerAngles.y = yaw;
         itsTransform.eulerAngles = eulerAngles;
     }
 
     public void Update()
     {
-        TargetAction targetAction = this;
-        int num = itsPhase;
         // Phases: 0 rising, 1 waiting at the top, 2 sinking, then destroyed.
-        if (num == 0)
+        if (itsPhase == 0)
         {
             if (itsTransform.position.y < 0.98f)
             {
@@ -59,15 +56,15 @@ public class TargetAction : MonoBehaviour
             itsTransform.position = position;
             itsPhase = 1;
             // Phase 1 is set before the coroutine starts, so this branch runs only once.
-            StartCoroutine(targetAction.TargetWait());
+            StartCoroutine(TargetWait());
         }
         else
         {
-            if (num == 1)
+            if (itsPhase == 1)
             {
                 return;
             }
-            if (num == 2)
+            if (itsPhase == 2)
             {
                 if (0.4f < itsTransform.position.y)
                 {
@@ -89,21 +86,20 @@ public class TargetAction : MonoBehaviour
 
     public bool BallHit(Vector3 thePoint, Vector3 theVelocity, GameObject theBall)
     {
-        GameObject[] array = null;
+        GameObject[] fragments = null;
         Rigidbody rigidbody = null;
         MeshCollider meshCollider = null;
-        float num = 0f;
-        bool flag = false;
-        flag = false;
-        num = (thePoint - itsTransform.position).magnitude;
+        float distance = 0f;
+        bool isBroken = false;
+        distance = (thePoint - itsTransform.position).magnitude;
         // Inside 0.2 of the centre, the ball breaks the board only if moving forward faster than
         // 0.5. Otherwise nothing happens and false is returned.
-        if (num < 0.2f)
+        if (distance < 0.2f)
         {
             if (0.5f < theVelocity.z)
             {
-                array = ((MeshCracker)GetComponent(typeof(MeshCracker))).CrackMesh();
-                foreach (GameObject fragment in array)
+                fragments = ((MeshCracker)GetComponent(typeof(MeshCracker))).CrackMesh();
+                foreach (GameObject fragment in fragments)
                 {
                     rigidbody = (Rigidbody)fragment.AddComponent(typeof(Rigidbody));
                     meshCollider = (MeshCollider)fragment.AddComponent(typeof(MeshCollider));
@@ -116,12 +112,12 @@ public class TargetAction : MonoBehaviour
                     // Integer Range excludes the upper bound, so each axis gets -10 to 9.
                     rigidbody.AddTorque(new Vector3((float)UnityEngine.Random.Range(-10, 10), (float)UnityEngine.Random.Range(-10, 10), (float)UnityEngine.Random.Range(-10, 10)), ForceMode.Impulse);
                 }
-                flag = true;
+                isBroken = true;
                 UnityEngine.Object.Instantiate(itsBreakEffect, itsTransform.position, Quaternion.identity);
                 // Scores only while waiting at the top, not while rising or sinking. Farther
                 // boards and more central hits score more. For example, z 1.5 and distance 0.05
                 // gives 2 * 0.2 * 10000 = 4000.
-                itsGameController.SendMessage("TargetHit", (object)(int)((itsPhase == 1) ? Mathf.Floor((itsTransform.position.z + 0.5f) * (0.25f - num) * 10000f) : 0));
+                itsGameController.SendMessage("TargetHit", (int)((itsPhase == 1) ? Mathf.Floor((itsTransform.position.z + 0.5f) * (0.25f - distance) * 10000f) : 0));
                 UnityEngine.Object.Destroy(gameObject);
             }
         }
@@ -130,7 +126,7 @@ public class TargetAction : MonoBehaviour
             AudioSource.PlayClipAtPoint(itsBallSoundClip, theBall.transform.position, itsBallSoundVolume);
             // Near the edge, the ball's velocity is reversed with 10% extra. Further out it is
             // only damped by 10%. Both add a push away from the centre.
-            if (num < 0.24f)
+            if (distance < 0.24f)
             {
                 theBall.GetComponent<Rigidbody>().AddForce(theBall.GetComponent<Rigidbody>().velocity * -1.1f + (thePoint - itsTransform.position) * 10f, ForceMode.VelocityChange);
             }
@@ -139,6 +135,6 @@ public class TargetAction : MonoBehaviour
                 theBall.GetComponent<Rigidbody>().AddForce(theBall.GetComponent<Rigidbody>().velocity * -0.1f + (thePoint - itsTransform.position) * 10f, ForceMode.VelocityChange);
             }
         }
-        return flag;
+        return isBroken;
     }
 }
