@@ -46,20 +46,19 @@ public class LauncherAction : MonoBehaviour
     public void Update()
     {
         float axis;
-        GameObject gameObject = null;
+        GameObject sampleBall = null;
         // While "Void" is held, colour switching is ignored.
         axis = (!Input.GetButton("Void")) ? Input.GetAxis("SwitchBallColor") : 0f;
-        int num = itsBallColorKey;
         // itsBallColorKey latches after a switch: the axis must fall back under 0.1 in magnitude
         // before it can fire again, so holding it steps once.
-        if (num == 1)
+        if (itsBallColorKey == 1)
         {
             if (axis < 0.1f)
             {
                 itsBallColorKey = 0;
             }
         }
-        else if (num == -1)
+        else if (itsBallColorKey == -1)
         {
             if (-0.1f < axis)
             {
@@ -81,10 +80,10 @@ public class LauncherAction : MonoBehaviour
             }
             // Drops a sample of the new colour at a fixed spot with an upward kick, as visible
             // feedback. It is also saved at once.
-            gameObject = (GameObject)UnityEngine.Object.Instantiate(itsGameBalls[itsBallIndex], new Vector3(-0.55f, 0.1f, -0.5f), Quaternion.identity);
-            gameObject.GetComponent<Rigidbody>().useGravity = true;
-            gameObject.GetComponent<Rigidbody>().isKinematic = false;
-            gameObject.GetComponent<Rigidbody>().AddForce(Vector3.up * 2.5f, ForceMode.Impulse);
+            sampleBall = UnityEngine.Object.Instantiate(itsGameBalls[itsBallIndex], new Vector3(-0.55f, 0.1f, -0.5f), Quaternion.identity);
+            sampleBall.GetComponent<Rigidbody>().useGravity = true;
+            sampleBall.GetComponent<Rigidbody>().isKinematic = false;
+            sampleBall.GetComponent<Rigidbody>().AddForce(Vector3.up * 2.5f, ForceMode.Impulse);
             PlayerPrefs.SetInt("BallColor", itsBallIndex);
         }
         if (itsMessagePhase < 2 && itsMessageTime < Time.time)
@@ -93,9 +92,9 @@ public class LauncherAction : MonoBehaviour
             {
                 // Alpha falls linearly from 1 to 0 over 10 s after itsMessageTime. For example, 4
                 // s past gives 0.6. Phase 2 then hides the label.
-                float num2 = (10f - (Time.time - itsMessageTime)) / 10f;
+                float alpha = (10f - (Time.time - itsMessageTime)) / 10f;
                 Color textColor = itsMessageStyle.normal.textColor;
-                textColor.a = num2;
+                textColor.a = alpha;
                 itsMessageStyle.normal.textColor = textColor;
             }
             else
@@ -108,13 +107,11 @@ public class LauncherAction : MonoBehaviour
     public void OnMouseDown()
     {
         RaycastHit raycastHit = default(RaycastHit);
-        Vector3 vector = default(Vector3);
         if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out raycastHit))
         {
-            vector = raycastHit.point;
             // Nothing is spawned if the ray misses, so OnMouseUp then finds no held ball and does
             // nothing.
-            itsHoldBall = (GameObject)UnityEngine.Object.Instantiate(itsGameBalls[itsBallIndex], vector + itsBallOffset, Quaternion.identity);
+            itsHoldBall = UnityEngine.Object.Instantiate(itsGameBalls[itsBallIndex], raycastHit.point + itsBallOffset, Quaternion.identity);
             itsHoldTime = Time.time;
         }
         // The first click swaps to the second hint. That hint starts fading 2 s later unless the
@@ -132,18 +129,18 @@ public class LauncherAction : MonoBehaviour
 
     public void OnMouseUp()
     {
-        float num = 0f;
-        float num2 = 0f;
+        float sideForce = 0f;
+        float lift = 0f;
         if (itsHoldBall)
         {
             // Horizontal impulse grows with the ball's x offset from the camera. Lift is capped at
             // a 1 s hold. For example, a 0.6 s hold at x offset 0.1 gives (0.6, 0.3, 1) * 10 = (6,
             // 3, 10).
-            num = (itsHoldBall.transform.position.x - Camera.main.transform.position.x) * 6f;
-            num2 = Mathf.Min(Time.time - itsHoldTime, 1f) * 0.5f;
+            sideForce = (itsHoldBall.transform.position.x - Camera.main.transform.position.x) * 6f;
+            lift = Mathf.Min(Time.time - itsHoldTime, 1f) * 0.5f;
             // The ball must be non-kinematic before AddForce, or the impulse has no effect.
             itsHoldBall.GetComponent<Rigidbody>().isKinematic = false;
-            itsHoldBall.GetComponent<Rigidbody>().AddForce(new Vector3(num, num2, 1f) * 10f, ForceMode.Impulse);
+            itsHoldBall.GetComponent<Rigidbody>().AddForce(new Vector3(sideForce, lift, 1f) * 10f, ForceMode.Impulse);
             itsHoldBall.GetComponent<Rigidbody>().useGravity = true;
             itsHoldBall = null;
             itsHoldTime = 0f;
