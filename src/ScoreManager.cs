@@ -109,7 +109,7 @@ public class ScoreManager : MonoBehaviour
 
     public void OnGUI()
     {
-        int num = 0;
+        int row = 0;
         GUI.matrix = itsGuiMatrix;
         if (0 < itsScoreAlpha)
         {
@@ -117,12 +117,12 @@ public class ScoreManager : MonoBehaviour
         }
         GUI.BeginGroup(new Rect(650f, 70f, 100f, 180f));
         GUI.Label(new Rect(10f, 0f, 90f, 30f), "Hi-Scores", itsTitleStyle);
-        for (num = 0; num < 5; num++)
+        for (row = 0; row < 5; row++)
         {
             // Blinks the new record: visible for 0.25 s of every 0.4 s.
-            if (itsUpdateIndex != num || Mathf.Repeat(Time.time, 0.4f) < 0.25f)
+            if (itsUpdateIndex != row || Mathf.Repeat(Time.time, 0.4f) < 0.25f)
             {
-                GUI.Label(new Rect(0f, (num + 1) * 30, 100f, 30f), itsRecords[num].ToString(), itsRecordStyle);
+                GUI.Label(new Rect(0f, (row + 1) * 30, 100f, 30f), itsRecords[row].ToString(), itsRecordStyle);
             }
         }
         GUI.EndGroup();
@@ -138,20 +138,19 @@ public class ScoreManager : MonoBehaviour
 
     public void GameEnd()
     {
-        int num = 0;
-        num = 4;
+        int slot = 4;
         // Bubbles the score upward from the bottom. For example, [100,90,80,70,60] with 85 gives
         // [100,90,85,80,70], with 60 moved to slot 5 and itsUpdateIndex 2. Ties do not displace an
         // existing record.
-        while (0 <= num)
+        while (0 <= slot)
         {
-            if (itsRecords[num] < itsCurrentScore)
+            if (itsRecords[slot] < itsCurrentScore)
             {
-                itsRecords[num + 1] = itsRecords[num];
-                itsRecords[num] = itsCurrentScore;
-                itsUpdateIndex = num;
+                itsRecords[slot + 1] = itsRecords[slot];
+                itsRecords[slot] = itsCurrentScore;
+                itsUpdateIndex = slot;
             }
-            num--;
+            slot--;
         }
         // Only slots at or below the new record changed, so only those are rewritten.
         if (itsUpdateIndex < 5)
