@@ -34,10 +34,9 @@ public class MenuAction : MonoBehaviour
 
     public void Update()
     {
-        MenuAction menuAction = this;
         if (itsCloseTime < Time.time)
         {
-            menuAction.CloseMenu();
+            CloseMenu();
         }
     }
 
@@ -59,8 +58,7 @@ public class MenuAction : MonoBehaviour
 
     public void OnGUI()
     {
-        MenuAction menuAction = this;
-        float num = 0f;
+        float level = 0f;
         GUI.matrix = itsGuiMatrix;
         GUI.BeginGroup(new Rect(44f, 61f, 120f, 120f));
         // Each button's tooltip string is non-empty. It is used only to detect hovering at the end
@@ -68,25 +66,25 @@ public class MenuAction : MonoBehaviour
         if (GUI.Button(new Rect(0f, 0f, 120f, 30f), new GUIContent("ゲームを開始", "StartButton"), itsButtonStyle))
         {
             itsGameController.GameStart();
-            menuAction.CloseMenu();
+            CloseMenu();
         }
         if (GUI.Button(new Rect(0f, 35f, 120f, 30f), new GUIContent("ゲームの説明", "HelpButton"), itsButtonStyle))
         {
             itsGameController.GameHelp();
-            menuAction.CloseMenu();
+            CloseMenu();
         }
         if (GUI.Button(new Rect(0f, 70f, 120f, 30f), new GUIContent("終了", "QuitButton"), itsButtonStyle))
         {
             itsGameController.GameQuit();
-            menuAction.CloseMenu();
+            CloseMenu();
         }
         // Empty label whose only job is the "SoundArea" tooltip, so hovering the slider row also
         // keeps the menu open.
         GUI.Label(new Rect(0f, 105f, 120f, 15f), new GUIContent(string.Empty, "SoundArea"));
-        num = GUI.HorizontalSlider(new Rect(20f, 108f, 100f, 12f), itsVoluneLevel, 0f, 1f);
-        if (num != itsVoluneLevel)
+        level = GUI.HorizontalSlider(new Rect(20f, 108f, 100f, 12f), itsVoluneLevel, 0f, 1f);
+        if (level != itsVoluneLevel)
         {
-            itsVoluneLevel = num;
+            itsVoluneLevel = level;
             AudioListener.volume = itsVoluneLevel;
             itsPrefsFlag = true;
         }
