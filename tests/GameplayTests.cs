@@ -5,8 +5,8 @@ using UnityEngine;
 using Xunit;
 using static Play;
 
-/// <summary>One test a job, each through the example's scene and commands.</summary>
-public class JobTests
+/// <summary>What the game does, one test each, through the example's scene and commands.</summary>
+public class GameplayTests
 {
     const string MenuHint = "←ここにマウスポインタを合わせるとメニューが表示されます。";
     const string LauncherHint = "ここをクリックして\nボールを発射します。";
